@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Weapon : MonoBehaviour
+{
+    public Ammo ammo;
+
+    public GameObject getGameObject() => gameObject;
+}

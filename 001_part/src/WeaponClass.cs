@@ -1,0 +1,6 @@
+[System.Serializable()]
+public class WeaponClass
+{
+    public Weapon weaponScript;
+    public bool enabled;
+}
