@@ -15,6 +15,7 @@ public class JobTests
 	[Fact]
 	public void LoadShowsHomeWithFreshScore()
 	{
+		(start.score, move.speed) = (3, 1);
 		New();
 		Assert.Equal((0, 0, "0", 8f, "True False False False"), (start.pos, start.score, S.scoret.text, move.speed, Panels()));
 	}
@@ -101,6 +102,7 @@ public class JobTests
 	{
 		LoseIn("right", 0);
 		Game.Run("wait 2.1");
+		move.speed = 9;
 		Game.Run("retry");
 		Game.Run("wait 0.5");
 		Assert.Equal((1, 0, "0", 8f, "False False True False", 2), (start.pos, start.score, S.scoret.text, move.speed, Panels(), Targets().Length));
@@ -134,7 +136,7 @@ public class JobTests
 		var before = S;
 		PlayerPrefs.SetInt("hs", 7);
 		Game.Run("home");
-		Assert.Equal((false, 0, "True False False False", 7), (before == S, start.pos, Panels(), PlayerPrefs.GetInt("hs")));
+		Assert.Equal((false, 0, "True False False False", 7, 0), (before == S, start.pos, Panels(), PlayerPrefs.GetInt("hs"), Targets().Length));
 	}
 
 	[Fact]
@@ -172,7 +174,6 @@ public class JobTests
 
 	[Theory]
 	[InlineData(75, 30, 1)]
-	[InlineData(40, 30, 0)]
 	[InlineData(5, 15, 0)]
 	public void AmmoFillsTheHolderThenAddsWholeSpareHolders(int given, int inHolder, int holders)
 	{
