@@ -162,13 +162,14 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData(1, "False True False")]
-	[InlineData(2, "True False False")]
-	[InlineData(0, "True False False")]
-	public void ChangeWeaponOnlyToAHiddenOneWithAmmo(int asked, string shown)
+	[InlineData("enable 1;weapon 1", "False True False")]
+	[InlineData("weapon 1", "True False False")]
+	[InlineData("enable 2;weapon 2", "True False False")]
+	[InlineData("weapon 0", "True False False")]
+	public void ChangeWeaponOnlyToAnEnabledHiddenOneWithAmmo(string commands, string shown)
 	{
 		New();
-		Game.Run("weapon " + asked);
+		foreach (var command in commands.Split(';')) Game.Run(command);
 		Assert.Equal(shown, Shown());
 	}
 

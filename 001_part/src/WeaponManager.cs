@@ -46,9 +46,9 @@ public class WeaponManager : MonoBehaviour
 
     public void ChangeWeapon(int weaponIndex)
     {
-        // Switches only when the target is not already shown and has enough ammo; otherwise the
-        // current weapon stays.
-        if (!weapons[weaponIndex].weaponScript.getGameObject().activeSelf && weapons[weaponIndex].weaponScript.ammo.isEnoughAmmo())
+        // Switches only when the target is enabled, not already shown and has enough ammo;
+        // otherwise the current weapon stays.
+        if (weapons[weaponIndex].enabled && !weapons[weaponIndex].weaponScript.getGameObject().activeSelf && weapons[weaponIndex].weaponScript.ammo.isEnoughAmmo())
         {
             weapons[activeWeapon].weaponScript.getGameObject().SetActive(false);
             activeWeapon = weaponIndex;
