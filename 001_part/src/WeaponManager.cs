@@ -72,7 +72,7 @@ public class WeaponManager : MonoBehaviour
             ammoAmount -= addToHolder;
 
             if (ammoAmount >= weapons[activeWeapon].weaponScript.ammo.maxInHolder)
-                weapons[activeWeapon].weaponScript.ammo.addHolder((int)ammoAmount / weapons[activeWeapon].weaponScript.ammo.maxInHolder);
+                weapons[activeWeapon].weaponScript.ammo.addHolder(ammoAmount / weapons[activeWeapon].weaponScript.ammo.maxInHolder);
 
         }
     }
